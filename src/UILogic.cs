@@ -6,6 +6,12 @@ using UnityEngine.SceneManagement;
 
 public class UILogic : MonoBehaviour
 {
+    [SerializeField]
+    private GameObject controlsPanel;
+
+    [SerializeField]
+    private GameObject chooseLevelPanel;
+
     /// <summary>
     /// The level name is set by the calling UI button.
     /// </summary>
@@ -27,13 +33,16 @@ public class UILogic : MonoBehaviour
         Application.Quit();
     }
 
+    /// <summary>
+    /// Shows the controls panel, or hides it when it shows.
+    /// </summary>
     public void ViewControls()
     {
-
+        controlsPanel.SetActive(!controlsPanel.activeSelf);
     }
 
     public void ViewChooseLevel()
     {
-
+        chooseLevelPanel.SetActive(!chooseLevelPanel.activeSelf);
     }
 }
