@@ -160,9 +160,8 @@ public class Board
                 {
                     var c = c0;
                     List<KeyValuePair<Vector2, TileC>> g;
-                    // A single control part selects dummies strictly on that side of the machine;
-                    // the one chosen is compared by distance from the offset key, not from the
-                    // machine cell.
+                    // A single control part selects the dummy nearest the machine among those
+                    // strictly on that side of it.
                     if(c.Key == Vector2.up)
                     {
                         g = tileCs.Where(item => item.Key.y > p.y && item.Value.T == TileT.Dummy).ToList();
@@ -182,7 +181,7 @@ public class Board
                     Vector2 met = Vector2.positiveInfinity;
                     foreach (KeyValuePair<Vector2, TileC> tttt in g)
                     {
-                        if((c.Key-tttt.Key).sqrMagnitude < (met - tttt.Key).sqrMagnitude)
+                        if((p - tttt.Key).sqrMagnitude < (p - met).sqrMagnitude)
                         {
                             met = tttt.Key;
                         }
@@ -531,7 +530,7 @@ public class Board
 
         bool win = true;
         // Keys are copied to a list because the values are written inside the loop. With no
-        // buttons registered, win stays true and End fires on every update.
+        // buttons registered, win stays true and the level is over at once.
         foreach (Vector2 vec in buttons.Keys.ToList())
         {
             bool t = Get(vec).T == TileT.Box;
@@ -540,7 +539,7 @@ public class Board
         }
         if (win)
         {
-            G.End(this,MyC);
+            Over = true;
         }
     }
 
@@ -593,7 +592,7 @@ public class Board
                     {
                         return;
                     }
-                    Func<Vector2, TileC> F = x => (Get(x + tileC.GetDir()));
+                    Func<Vector2, TileC> F = x => (GetFloor(x + tileC.GetDir()));
                     while (F.Invoke(temp).T == TileT.ConveyorBelt && F.Invoke(temp).Active 
                         && F.Invoke(temp).IsTube)
                     {
