@@ -172,7 +172,6 @@ namespace UnityEngine
 		public bool Equals(Vector2 other) => x == other.x && y == other.y;
 		public override bool Equals(object other) => other is Vector2 v && Equals(v);
 		public override int GetHashCode() => HashCode.Combine(x, y);
-		public override string ToString() => $"({x}, {y})";
 	}
 
 	public struct Vector3
@@ -187,8 +186,6 @@ namespace UnityEngine
 			this.y = y;
 			this.z = z;
 		}
-
-		public override string ToString() => $"({x}, {y}, {z})";
 	}
 
 	public static class Mathf
