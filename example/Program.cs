@@ -76,10 +76,11 @@ public static class Program
 	static bool Click(string name, string[] args)
 	{
 		Type[] types = args.Select(a => typeof(string)).ToArray();
-		MonoBehaviour target = Engine.ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
-			.FirstOrDefault(b => b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public, types) != null);
-		target?.GetType().GetMethod(name, types).Invoke(target, args);
-		return target != null;
+		var click = Engine.ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
+			.Select(b => (b, method: b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public, types)))
+			.FirstOrDefault(c => c.method != null);
+		click.method?.Invoke(click.b, args);
+		return click.method != null;
 	}
 
 	/// <summary>
@@ -148,10 +149,12 @@ public static class Program
 
 		foreach (Transform t in tiles.transform)
 		{
-			if (t.gameObject.activeSelf && t.GetComponent<SpriteRenderer>().enabled)
+			SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
+
+			if (t.gameObject.activeSelf && sprite.enabled)
 			{
 				(int, int) cell = ((int)Mathf.Round(t.position.x), (int)Mathf.Round(t.position.y));
-				char shown = t.GetComponent<SpriteRenderer>().sprite.name[0];
+				char shown = sprite.sprite.name[0];
 
 				if (!cells.TryGetValue(cell, out char under) || Floors.Contains(under))
 				{
@@ -160,10 +163,12 @@ public static class Program
 			}
 		}
 
-		for (int y = cells.Keys.Max(c => c.Item2); y >= cells.Keys.Min(c => c.Item2); y--)
+		int width = cells.Keys.Max(c => c.Item1) + 1;
+		int bottom = cells.Keys.Min(c => c.Item2);
+
+		for (int y = cells.Keys.Max(c => c.Item2); y >= bottom; y--)
 		{
-			yield return string.Concat(Enumerable.Range(0, cells.Keys.Max(c => c.Item1) + 1)
-				.Select(x => cells.GetValueOrDefault((x, y), ' '))).TrimEnd();
+			yield return string.Concat(Enumerable.Range(0, width).Select(x => cells.GetValueOrDefault((x, y), ' '))).TrimEnd();
 		}
 	}
 }
