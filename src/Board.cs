@@ -186,12 +186,14 @@ public class Board
                             met = tttt.Key;
                         }
                     }
-                    // If no dummy qualifies, met stays at positiveInfinity and Get returns the
-                    // empty tile.
-                    TileC newTC = new TileC(Get(met).G);
-                    newTC.Active = true;
+                    // If no dummy qualifies, met stays at positiveInfinity and nothing wakes.
+                    if (Inside(met))
+                    {
+                        TileC newTC = new TileC(Get(met).G);
+                        newTC.Active = true;
 
-                    Set(met, newTC);
+                        Set(met, newTC);
+                    }
                 }
                 else if(c0.Value.T== TileT.Battery)
                 {
@@ -217,11 +219,10 @@ public class Board
             {
                 var n0 = non_null_list[0];
                 var n1 = non_null_list[1];
-                if (n0.Value.T == TileT.Scrap && n1.Value.T == TileT.Scrap)
+                if (n0.Value.T == TileT.Scrap && n1.Value.T == TileT.Scrap && non_null_list.Any(x => x.Key == pos - PlayerPos))
                 {
-                    // Two scraps merge: the one on the player's side of the machine becomes a move
-                    // part, the other is removed. First throws if neither scrap is on the player's
-                    // side.
+                    // Two scraps merge: the one opposite the player becomes a move part, the other
+                    // is removed. With neither opposite, no recipe matches.
                     var to_push = non_null_list.First(x => x.Key == pos - PlayerPos);
                     var to_not = non_null_list.First(x => x.Key != pos - PlayerPos);
                     Destroy(p + to_not.Key);
@@ -230,9 +231,10 @@ public class Board
                 }
                 else if (has_chip.Count == 2)//Double Chip
                 {
-                    // With two parts present, two of the four sides are empty; the first empty
-                    // side is used, and its cell two steps away must also be empty.
-                    var nulll = nulls.First(x => x.Value.T == TileT.Null);
+                    // With two parts and the player, at most one side is empty; its cell two steps
+                    // away must also be empty. With no empty side the key is zero, which reads the
+                    // machine's own cell, so nothing moves.
+                    var nulll = nulls.FirstOrDefault(x => x.Value.T == TileT.Null);
                     if (Get(p+(2*nulll.Key)).T == TileT.Null)
                     {
                         G.Add(r, r, p, p + (2 * nulll.Key));
@@ -240,9 +242,10 @@ public class Board
                 }
                 else if(has_control.Count == 2)
                 {
-                    // nulls[0] is the side whose far half-plane of belts is switched; belts are
-                    // stored in floors, not tileCs.
-                    var stopper = nulls[0];
+                    // The empty side is the one whose far half-plane of belts is switched; belts
+                    // are stored in floors, not tileCs. With no empty side the key is zero and no
+                    // belt matches.
+                    var stopper = nulls.FirstOrDefault();
                     foreach (var tile in floors)
                     {
                         if(stopper.Key == Vector2.up && tile.Key.y> p.y && tile.Value.T == TileT.ConveyorBelt)
@@ -265,7 +268,7 @@ public class Board
                 }
                 else if(has_control.Count == 1 && has_battery.Count == 1)
                 {
-                    var stopper = nulls[0];
+                    var stopper = nulls.FirstOrDefault();
                     foreach (var tile in floors)
                     {
                         if (stopper.Key == Vector2.up && tile.Key.y > p.y && tile.Value.T == TileT.ConveyorBelt)
@@ -519,7 +522,8 @@ public class Board
             }
             else
             {
-                if (GetFloor(t).T == TileT.Empty)
+                // The field waits until nothing stands in its cell.
+                if (GetFloor(t).T == TileT.Empty && Get(t).T == TileT.Null)
                 {
                     c.ForceField.TurnOn();
                     Set(t, new TileC(c.ForceField.gameObject));

@@ -143,6 +143,9 @@ public class LevelTests : Play
 	[Fact]
 	public void MachinesFollowTheirRecipes()
 	{
+		StringWriter errors = new StringWriter();
+		System.Console.SetError(errors);
+
 		foreach (string[] recipe in new[]
 		{
 			// The grid, the keys, and the grid after them.
@@ -153,6 +156,11 @@ public class LevelTests : Play
 			new[] { "xp/RMc../.p", "d", "xp/ Mc.R/.p" },
 			new[] { "xp/RMc..../.b", "d", "xp/ Mc...R/.b" },
 			new[] { "xp/RMp/.p/./.", "ds", "xp/ Mp/.p/R/." },
+			// No dummy on the control part's side, and no empty side for two parts: nothing happens.
+			new[] { "x/RMc", "d", "x/RMc" },
+			new[] { "xp/RM#/.p", "d", "xp/RM#/.p" },
+			new[] { "xc/RM#/.c", "d", "xc/RM#/.c" },
+			new[] { "xc/RMB/.b", "d", "xc/RMB/.b" },
 		})
 		{
 			Level(recipe[0]);
@@ -174,7 +182,8 @@ public class LevelTests : Play
 
 		foreach ((string parts, Color flash) in new[]
 		{
-			("x/RMs", Color.cyan), ("xs/RMb", new Color(0.5f, 0, 0)), ("xs/RMb/.p", new Color(1f / 3, 1f / 3, 0))
+			("x/RMs", Color.cyan), ("xs/RMb", new Color(0.5f, 0, 0)), ("xs/RMb/.p", new Color(1f / 3, 1f / 3, 0)),
+			("xs/RM/.s", new Color(0, 0, 0))
 		})
 		{
 			Level(parts);
@@ -184,6 +193,8 @@ public class LevelTests : Play
 			Run(0.1f);
 			Assert.Equal(Color.white, Find<SpriteRenderer>("R").color);
 		}
+
+		Assert.Empty(errors.ToString());
 	}
 
 	[Fact]
@@ -217,6 +228,13 @@ public class LevelTests : Play
 		Assert.Equal("####/# .#/# F.#/#R.#/#B.#/#x##", Shown);
 		Press("wd");
 		Assert.Equal("####/# .#/#RF.#/#o.#/#B.#/#x##", Shown);
+
+		// A box pushed off the button into the field stays; the field turns on once its cell is free.
+		Level("#RBoF.#/x");
+		Press("dd");
+		Assert.Equal("#  RB.#/x", Shown);
+		Press("da");
+		Assert.Equal("#  RFB#/x", Shown);
 	}
 
 	[Fact]
