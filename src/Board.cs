@@ -178,21 +178,21 @@ public class Board
                     {
                         g = tileCs.Where(item => item.Key.x < p.x && item.Value.T == TileT.Dummy).ToList();
                     }
-                    Vector2 met = Vector2.positiveInfinity;
-                    foreach (KeyValuePair<Vector2, TileC> tttt in g)
+                    Vector2 nearest = Vector2.positiveInfinity;
+                    foreach (KeyValuePair<Vector2, TileC> dummy in g)
                     {
-                        if((p - tttt.Key).sqrMagnitude < (p - met).sqrMagnitude)
+                        if((p - dummy.Key).sqrMagnitude < (p - nearest).sqrMagnitude)
                         {
-                            met = tttt.Key;
+                            nearest = dummy.Key;
                         }
                     }
-                    // If no dummy qualifies, met stays at positiveInfinity and nothing wakes.
-                    if (Inside(met))
+                    // If no dummy qualifies, nearest stays at positiveInfinity and nothing wakes.
+                    if (Inside(nearest))
                     {
-                        TileC newTC = new TileC(Get(met).G);
+                        TileC newTC = new TileC(Get(nearest).G);
                         newTC.Active = true;
 
-                        Set(met, newTC);
+                        Set(nearest, newTC);
                     }
                 }
                 else if(c0.Value.T== TileT.Battery)
@@ -234,10 +234,10 @@ public class Board
                     // With two parts and the player, at most one side is empty; its cell two steps
                     // away must also be empty. With no empty side the key is zero, which reads the
                     // machine's own cell, so nothing moves.
-                    var nulll = nulls.FirstOrDefault(x => x.Value.T == TileT.Null);
-                    if (Get(p+(2*nulll.Key)).T == TileT.Null)
+                    var emptySide = nulls.FirstOrDefault(x => x.Value.T == TileT.Null);
+                    if (Get(p+(2*emptySide.Key)).T == TileT.Null)
                     {
-                        G.Add(r, r, p, p + (2 * nulll.Key));
+                        G.Add(r, r, p, p + (2 * emptySide.Key));
                     }
                 }
                 else if(has_control.Count == 2)
@@ -596,13 +596,13 @@ public class Board
                     {
                         return;
                     }
-                    Func<Vector2, TileC> F = x => (GetFloor(x + tileC.GetDir()));
-                    while (F.Invoke(temp).T == TileT.ConveyorBelt && F.Invoke(temp).Active 
-                        && F.Invoke(temp).IsTube)
+                    Func<Vector2, TileC> nextFloor = x => (GetFloor(x + tileC.GetDir()));
+                    while (nextFloor.Invoke(temp).T == TileT.ConveyorBelt && nextFloor.Invoke(temp).Active 
+                        && nextFloor.Invoke(temp).IsTube)
                     {
                         // Consecutive tubes must share a direction; a bend throws instead of
                         // returning.
-                        if (F.Invoke(temp).GetDir() != tileC.GetDir())
+                        if (nextFloor.Invoke(temp).GetDir() != tileC.GetDir())
                         {
                             throw new System.Exception("Can't connect pipes like that.");
                         }
