@@ -136,9 +136,8 @@ public class Board
     /// the number of non-empty parts (1, 2 or 3) and their kinds pick the effect. Four parts, or
     /// none, do nothing.
     /// </summary>
-    private void Activate(Vector2 pos, ref List<MoveInfo> r)
+    private void Activate(Vector2 p, ref List<MoveInfo> r)
     {
-        Vector2 p = pos;
         if(Get(p).T == TileT.Machine)
         {
             var l = new Dictionary<Vector2, TileC> { [Vector2.left] = Get(p + Vector2.left),
@@ -158,19 +157,18 @@ public class Board
                 KeyValuePair<Vector2, TileC> c0 = non_null_list.First();
                 if (c0.Value.T==TileT.ControlPart)
                 {
-                    var c = c0;
                     List<KeyValuePair<Vector2, TileC>> g;
                     // A single control part selects the dummy nearest the machine among those
                     // strictly on that side of it.
-                    if(c.Key == Vector2.up)
+                    if(c0.Key == Vector2.up)
                     {
                         g = tileCs.Where(item => item.Key.y > p.y && item.Value.T == TileT.Dummy).ToList();
                     }
-                    else if(c.Key == Vector2.down)
+                    else if(c0.Key == Vector2.down)
                     {
                         g = tileCs.Where(item => item.Key.y < p.y && item.Value.T == TileT.Dummy).ToList();
                     }
-                    else if (c.Key == Vector2.right)
+                    else if (c0.Key == Vector2.right)
                     {
                         g = tileCs.Where(item => item.Key.x > p.x && item.Value.T == TileT.Dummy).ToList();
                     }
@@ -219,12 +217,12 @@ public class Board
             {
                 var n0 = non_null_list[0];
                 var n1 = non_null_list[1];
-                if (n0.Value.T == TileT.Scrap && n1.Value.T == TileT.Scrap && non_null_list.Any(x => x.Key == pos - PlayerPos))
+                if (n0.Value.T == TileT.Scrap && n1.Value.T == TileT.Scrap && non_null_list.Any(x => x.Key == p - PlayerPos))
                 {
                     // Two scraps merge: the one opposite the player becomes a move part, the other
                     // is removed. With neither opposite, no recipe matches.
-                    var to_push = non_null_list.First(x => x.Key == pos - PlayerPos);
-                    var to_not = non_null_list.First(x => x.Key != pos - PlayerPos);
+                    var to_push = non_null_list.First(x => x.Key == p - PlayerPos);
+                    var to_not = non_null_list.First(x => x.Key != p - PlayerPos);
                     Destroy(p + to_not.Key);
                     Get(p+to_push.Key).C.Change(TileT.MovePart);
                     Set(p + to_push.Key, new TileC(Get(p + to_push.Key).G));
@@ -297,9 +295,9 @@ public class Board
                 {
                     // No recipe matched: the colour shows the part mix, each channel the share of
                     // one kind (e.g. one battery and one scrap gives red 0.5).
-                    GetPlayer().C.ChangeColorFor(new Color((float)has_battery.Count / 2f,
-                        (float)has_chip.Count / 2f,
-                        (float)has_control.Count / 2f), 0.1875f);
+                    GetPlayer().C.ChangeColorFor(new Color(has_battery.Count / 2f,
+                        has_chip.Count / 2f,
+                        has_control.Count / 2f), 0.1875f);
                 }
                 //Multiple Powers
             }
@@ -367,9 +365,9 @@ public class Board
                 }
                 else
                 {
-                    GetPlayer().C.ChangeColorFor(new Color((float)has_battery.Count / 3f,
-                        (float)has_chip.Count / 3f,
-                        (float)has_control.Count / 3f), 0.1875f);
+                    GetPlayer().C.ChangeColorFor(new Color(has_battery.Count / 3f,
+                        has_chip.Count / 3f,
+                        has_control.Count / 3f), 0.1875f);
                 }
             }
         }
@@ -597,12 +595,12 @@ public class Board
                         return;
                     }
                     Func<Vector2, TileC> nextFloor = x => (GetFloor(x + tileC.GetDir()));
-                    while (nextFloor.Invoke(temp).T == TileT.ConveyorBelt && nextFloor.Invoke(temp).Active 
-                        && nextFloor.Invoke(temp).IsTube)
+                    while (nextFloor(temp).T == TileT.ConveyorBelt && nextFloor(temp).Active 
+                        && nextFloor(temp).IsTube)
                     {
                         // Consecutive tubes must share a direction; a bend throws instead of
                         // returning.
-                        if (nextFloor.Invoke(temp).GetDir() != tileC.GetDir())
+                        if (nextFloor(temp).GetDir() != tileC.GetDir())
                         {
                             throw new System.Exception("Can't connect pipes like that.");
                         }
