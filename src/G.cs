@@ -123,31 +123,31 @@ public static class G
 
 		foreach (Vector2 item in b.AllPos())
 		{
-			TileC i = b.Get(item);
-			i.G.SetActive(true);
-			i.C.Change(i.T);
+			TileC tile = b.Get(item);
+			tile.G.SetActive(true);
+			tile.C.Change(tile.T);
 			// Part tiles turn to face an adjacent machine. If several sides have a machine, the
 			// later checks start tweens that override the earlier ones.
-			if (i.T == TileT.MovePart || i.T == TileT.ControlPart)
+			if (tile.T == TileT.MovePart || tile.T == TileT.ControlPart)
 			{
 				if (b.Get(item + Vector2.up).T == TileT.Machine)
 				{
-					i.G.transform.DORotate(new Vector3(0, 0, 90), dotweenT);
+					tile.G.transform.DORotate(new Vector3(0, 0, 90), dotweenT);
 				}
 
 				if (b.Get(item + Vector2.down).T == TileT.Machine)
 				{
-					i.G.transform.DORotate(new Vector3(0, 0, -90), dotweenT);
+					tile.G.transform.DORotate(new Vector3(0, 0, -90), dotweenT);
 				}
 
 				if (b.Get(item + Vector2.right).T == TileT.Machine)
 				{
-					i.G.transform.DORotate(new Vector3(0, 0, 0), dotweenT);
+					tile.G.transform.DORotate(new Vector3(0, 0, 0), dotweenT);
 				}
 
 				if (b.Get(item + Vector2.left).T == TileT.Machine)
 				{
-					i.G.transform.DORotate(new Vector3(0, 0, 180), dotweenT);
+					tile.G.transform.DORotate(new Vector3(0, 0, 180), dotweenT);
 				}
 			}
 
@@ -166,7 +166,7 @@ public static class G
 					moveup = false;
 				}
 
-				switch (i.T)
+				switch (tile.T)
 				{
 					case TileT.Robot:
 						RobotMoveS();
@@ -200,19 +200,19 @@ public static class G
 			{
 				// Every tile is tweened, including tiles that do not move; their tweens land in
 				// place.
-				i.G.transform.DOMove(new Vector3(i.G.transform.position.x, item.y), dotweenT / 2f).OnComplete(() =>
+				tile.G.transform.DOMove(new Vector3(tile.G.transform.position.x, item.y), dotweenT / 2f).OnComplete(() =>
 				{
 					// The first completed leg clears Active, so input can resume before every
 					// tween has finished.
-					i.G.transform.DOMove(new Vector3(item.x, i.G.transform.position.y), dotweenT / 2f).OnComplete(() => c.Active = false);
+					tile.G.transform.DOMove(new Vector3(item.x, tile.G.transform.position.y), dotweenT / 2f).OnComplete(() => c.Active = false);
 				});
 				ConveyorBeltS();
 			}
 			else
 			{
-				i.G.transform.DOMove(new Vector3(item.x, i.G.transform.position.y), dotweenT / 2f).OnComplete(() =>
+				tile.G.transform.DOMove(new Vector3(item.x, tile.G.transform.position.y), dotweenT / 2f).OnComplete(() =>
 				{
-					i.G.transform.DOMove(new Vector3(i.G.transform.position.x, item.y), dotweenT / 2f).OnComplete(() => c.Active = false);
+					tile.G.transform.DOMove(new Vector3(tile.G.transform.position.x, item.y), dotweenT / 2f).OnComplete(() => c.Active = false);
 				});
 				ConveyorBeltS();
 			}
@@ -261,14 +261,14 @@ public static class G
 
 	public static int TrackNum = 0;
 	public static int NumOfTracks = 4;
-	public static int TackOffset = 6;
+	public static int TrackOffset = 6;
 
 	internal static void NextTrack()
 	{
 		// Cycles through the tracks 0..3, stored from index 6 of the Sounds list. Each new scene
 		// moves to the next track, because TrackNum is static.
 		TrackNum = (TrackNum + 1) % NumOfTracks;
-		Camera.main.GetComponent<AudioSource>().clip = Camera.main.GetComponent<Sounds>().sounds[TackOffset + TrackNum];
+		Camera.main.GetComponent<AudioSource>().clip = Camera.main.GetComponent<Sounds>().sounds[TrackOffset + TrackNum];
 	}
 
 	internal static void Play()
