@@ -191,7 +191,7 @@ public static class G
 				}
 			}
 
-			if (b.GetAllFloors().Any((Vector2 x) => b.GetFloor(x).T == TileT.ConveyorBelt && b.GetFloor(x).Active))
+			if (b.GetAllFloors().Any(x => b.GetFloor(x).T == TileT.ConveyorBelt && b.GetFloor(x).Active))
 			{
 				ConveyorBeltS();
 			}
