@@ -19,7 +19,7 @@ public class Controller : MonoBehaviour
 	[SerializeField]
 	private string scene;
 
-	private string Text;
+	private string title;
 
 	private Text text;
 	private Image im;
@@ -49,12 +49,12 @@ public class Controller : MonoBehaviour
 	IEnumerator DoText()
 	{
 		// Takes the title from the UI text, then types it out at one character per 0.1 s.
-		Text = text.text;
+		title = text.text;
 		text.text = "";
 
-		for (int i = 0; i < Text.Length; i++)
+		for (int i = 0; i < title.Length; i++)
 		{
-			text.text += Text[i];
+			text.text += title[i];
 			yield return new WaitForSeconds(0.1f);
 		}
 	}
