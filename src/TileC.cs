@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
- 
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Snapshot of a tile: its type, object, controller and, for conveyor belts, active state, tube

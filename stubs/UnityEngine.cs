@@ -13,13 +13,6 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>
-	/// Only named by the scripts' alias.
-	/// </summary>
-	public static class Random
-	{
-	}
-
 	public enum KeyCode
 	{
 		W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow, R, Escape, Return
